@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+
+using Drarafen.Utils.Defines;
+
+using Xunit;
+
+
+namespace Drarafen.Utils.Tests
+{
+	/// <summary>
+	/// One class, so that the tests share the static constant tables and the Factory cache one at
+	/// a time.
+	/// </summary>
+	public class LibraryTests
+	{
+		#region Helpers
+
+		private static string Names<T>( List<T> list )
+		{
+			return string.Join( ",", list );
+		}
+
+		#endregion
+
+
+		#region EnumBase
+
+		[Fact]
+		public void ConstantsCarryTheirValues()
+		{
+			Assert.Equal( 1, EColor.eBackGround.DecValue );
+			Assert.Equal( "BackGround", EColor.eBackGround.EnumName );
+			Assert.Equal( "BackGround", EColor.eBackGround.ToString() );
+			Assert.Equal( Color.AliceBlue, EColor.eBackGround.EnumValue );
+			Assert.Equal( "use Background Color", EColor.eBackGround.Description );
+			Assert.Equal( "Rectangle", EShape.eOuterBorder.EnumName );
+			Assert.Equal( 3, EShape.eOuterBorder.DecValue );
+		}
+
+		[Fact]
+		public void CastsIntoEColorLookUpTheConstant()
+		{
+			EColor byInt = 3;
+			EColor byColor = Color.Tomato;
+			EColor byName = "TextNormal";
+			EColor none = 0;
+
+			Assert.Equal( "InnerBorder", byInt.EnumName );
+			Assert.Equal( "OuterBorder", byColor.EnumName );
+			Assert.Equal( "TextNormal", byName.EnumName );
+			Assert.Equal( 0, none.DecValue );
+		}
+
+		[Fact]
+		public void CastsOutOfEColorGiveEachForm()
+		{
+			int dec = EColor.eTextHighlite;
+			Color color = EColor.eTextHighlite;
+			string name = EColor.eTextHighlite;
+			bool[] flags = EColor.eTextHighlite;
+			byte[] raw = EColor.eTextHighlite;
+
+			Assert.Equal( 6, dec );
+			Assert.Equal( Color.RosyBrown, color );
+			Assert.Equal( "TextHighlite", name );
+			Assert.Equal( 32, flags.Length );
+			Assert.Equal( new[] { 5 }, Enumerable.Range( 0, 32 ).Where( i => flags[i] ) );
+			Assert.Equal( "02-01-00-20", BitConverter.ToString( raw ) );
+		}
+
+		[Fact]
+		public void PlusAndMinusSetAndRemoveFlags()
+		{
+			EColor both = EColor.eBackGround + EColor.eInnerBorder;
+			bool[] flags = both;
+
+			Assert.Equal( new[] { 0, 2 }, Enumerable.Range( 0, 32 ).Where( i => flags[i] ) );
+			Assert.Equal( 4, both.DecValue );
+			Assert.True( both.Contains( EColor.eInnerBorder ) );
+			Assert.False( both.Contains( EColor.eForeGround ) );
+
+			EColor less = both - EColor.eInnerBorder;
+			Assert.Equal( "BackGround", Names( less.ListFlagged ) );
+
+			EColor mixed = EColor.eNone + Color.Bisque + 3 + "TextNormal";
+			Assert.Equal( "ForeGround,InnerBorder,TextNormal", Names( mixed.ListFlagged ) );
+		}
+
+		[Fact]
+		public void MarkAllAndInvertFlipTheConstantsFlags()
+		{
+			EColor all = 0;
+			all.MarkAll();
+			Assert.Equal( new[] { 1, 2, 3, 4, 5, 6 }, all.ListFlaggedDecValues );
+
+			EColor some = EColor.eBackGround + EColor.eTextNormal;
+			some.Invert();
+			Assert.Equal( new[] { 2, 3, 4, 6 }, some.ListFlaggedDecValues );
+		}
+
+		[Fact]
+		public void ListsGiveTheConstantsInOrder()
+		{
+			Assert.Equal( "BackGround,ForeGround,InnerBorder,OuterBorder,TextNormal,TextHighlite",
+						  Names( EColor.eNone.ListConst ) );
+			Assert.Equal( "Circle,Ellipse,Rectangle", Names( EShape.eNone.ListConst ) );
+			Assert.Equal( new[] { 1, 2, 3, 4, 5, 6 }, EColor.eNone.ListConstDecValues );
+			Assert.Equal( new[] { Color.AliceBlue, Color.Bisque, Color.DodgerBlue, Color.Tomato, Color.Yellow, Color.RosyBrown },
+						  EColor.eNone.ListConstEnumValues );
+
+			EColor combo = EColor.eForeGround + EColor.eTextHighlite;
+			Assert.Equal( "ForeGround,TextHighlite", Names( combo.ListFlagged ) );
+			Assert.Equal( new[] { Color.Bisque, Color.RosyBrown }, combo.ListFlaggedEnumValues );
+		}
+
+		[Fact]
+		public void BytesAndSerialisationKeepTheFlags()
+		{
+			EColor combo = EColor.eBackGround + EColor.eOuterBorder + EColor.eTextHighlite;
+
+			byte[] raw = combo;
+			EColor fromBytes = raw;
+			Assert.Equal( new[] { 1, 4, 6 }, fromBytes.ListFlaggedDecValues );
+
+			DataContractSerializer serializer = new DataContractSerializer( typeof( EColor ) );
+			MemoryStream stream = new MemoryStream();
+			serializer.WriteObject( stream, combo );
+			stream.Position = 0;
+
+			EColor read = (EColor)serializer.ReadObject( stream );
+			Assert.Equal( new[] { 1, 4, 6 }, read.ListFlaggedDecValues );
+		}
+
+		#endregion
+
+
+		#region ColorEnum & Factory
+
+		[Fact]
+		public void ColorEnumAttributeTakesOnlyAnEColor()
+		{
+			Assert.Same( EColor.eTextNormal, new ColorEnumAttribute( EColor.eTextNormal ).Color );
+			Assert.Throws<InvalidCastException>( () => new ColorEnumAttribute( 3 ) );
+		}
+
+		[Fact]
+		public void FactoryCachesInstancersAndCreates()
+		{
+			Instancer listInst = Factory.GetInstancer( typeof( EColor ), true );
+
+			Assert.Same( listInst, Factory.GetInstancer( typeof( EColor ), true ) );
+			Assert.Empty( Assert.IsType<List<EColor>>( listInst.CreateNew() ) );
+			Assert.Same( listInst, Factory.GetInstancerByHash( listInst.HashKey ) );
+			Assert.Null( Factory.GetInstancerByHash( "unknown" ) );
+			Assert.Null( Factory.GetInstancer( typeof( string ) ).CreateNew() );
+		}
+
+		#endregion
+	}
+}
