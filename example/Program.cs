@@ -15,13 +15,13 @@ namespace Drarafen.Utils.Example
 
 		public static void Main()
 		{
-			EColor back = EColor.eBackGround;
-			Console.WriteLine( "constant: {0} = {1}, {2}, \"{3}\"", back, back.DecValue, back.EnumValue, back.Description );
-
 			EColor byInt = 3;
 			EColor byColor = Color.Tomato;
 			EColor byName = "TextNormal";
 			Console.WriteLine( "casts: 3 -> {0}, Tomato -> {1}, \"TextNormal\" -> {2}", byInt, byColor, byName );
+
+			EColor back = EColor.eBackGround;
+			Console.WriteLine( "constant: {0} = {1}, {2}, \"{3}\"", back, back.DecValue, back.EnumValue, back.Description );
 
 			EColor combined = EColor.eBackGround + EColor.eInnerBorder + "TextHighlite";
 			Console.WriteLine( "combined: {0}", string.Join( ", ", combined.ListFlagged ) );

@@ -525,6 +525,15 @@ namespace Drarafen.Utils.Defines
 
 		#region Construction
 
+		/// <summary>
+		/// Runs TC's static field initialisers, so its constants are registered before the first
+		/// cast, look-up or list of TC.
+		/// </summary>
+		static EnumBase()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor( typeof( TC ).TypeHandle );
+		}
+
 		internal EnumBase()
 		{
 			InitFlags();

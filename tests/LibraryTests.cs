@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
 using System.Runtime.Serialization;
 
 using Drarafen.Utils.Defines;
@@ -54,6 +56,20 @@ namespace Drarafen.Utils.Tests
 			Assert.Equal( "OuterBorder", byColor.EnumName );
 			Assert.Equal( "TextNormal", byName.EnumName );
 			Assert.Equal( 0, none.DecValue );
+		}
+
+		[Fact]
+		public void FirstCastOfAFreshLibraryFindsTheConstants()
+		{
+			// A copy of its own loaded anew, so that no constant of it has been read before
+			AssemblyLoadContext context = new AssemblyLoadContext( "fresh", true );
+			Assembly fresh = context.LoadFromAssemblyPath( typeof( EColor ).Assembly.Location );
+
+			Type colorType = fresh.GetType( "Drarafen.Utils.Defines.EColor" );
+			object inner = colorType.GetMethod( "op_Implicit", new[] { typeof( int ) } ).Invoke( null, new object[] { 3 } );
+
+			Assert.Equal( "InnerBorder", colorType.GetProperty( "EnumName" ).GetValue( inner ) );
+			context.Unload();
 		}
 
 		[Fact]
