@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Diagnostics;
@@ -1038,7 +1039,8 @@ namespace Drarafen.Utils.Defines
 		}
 
 		/// <summary>
-		/// Equality compares CmpValue via ToString. Two nulls are equal; one null is unequal.
+		/// Equality compares RawData, so flag values by their flags and others by their decimal value.
+		/// Two nulls are equal; one null is unequal.
 		/// </summary>
 		public static bool operator ==( EnumBase<TC, TT> a, EnumBase<TC, TT> b )
 		{
@@ -1050,7 +1052,7 @@ namespace Drarafen.Utils.Defines
                 }
                 else
                 {
-                    return Object.Equals( a.CmpValue.ToString(), b.CmpValue.ToString() );
+                    return a.RawData.SequenceEqual( b.RawData );
                 }
             }
             else
@@ -1069,7 +1071,7 @@ namespace Drarafen.Utils.Defines
                 }
                 else
                 {
-                    return !Object.Equals( a.CmpValue.ToString(), b.CmpValue.ToString() );
+                    return !a.RawData.SequenceEqual( b.RawData );
                 }
             }
             else

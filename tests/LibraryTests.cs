@@ -108,6 +108,17 @@ namespace Drarafen.Utils.Tests
 		}
 
 		[Fact]
+		public void EqualityComparesTheFlags()
+		{
+			Assert.True( EColor.eBackGround == (EColor)1 );
+			Assert.False( EColor.eBackGround == EColor.eForeGround );
+			Assert.True( EColor.eBackGround != EColor.eForeGround );
+			Assert.True( EColor.eBackGround + EColor.eInnerBorder == EColor.eInnerBorder + EColor.eBackGround );
+			Assert.False( EColor.eBackGround == null );
+			Assert.True( EColor.eBackGround != null );
+		}
+
+		[Fact]
 		public void MarkAllAndInvertFlipTheConstantsFlags()
 		{
 			EColor all = 0;
