@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
+using System.Runtime.CompilerServices;
 using System.Diagnostics;
 
 using System.Drawing;
@@ -25,11 +26,12 @@ namespace Drarafen.Utils.Defines
 	/// </summary>
 	public class EnumContext<T>
 	{
-		public EnumContext(int flagSize, int decValue, bool[] bitFlags)
+		public EnumContext(int flagSize, int decValue, bool[] bitFlags, StrongBox<int> bitHighest)
 		{
 			this._bitCount = 0;
 			this._segCount = 0;
 			this._bitFlags = null;
+			this._bitHighest = bitHighest;
 
 			this._bitCount = flagSize;
 			this.DecValue = decValue;
@@ -43,12 +45,12 @@ namespace Drarafen.Utils.Defines
 
 				if ( decValue > 0 )
 				{
-					// The highest bit seen is static per T and shared by every context, so it
-					// bounds later byte packing, inversion and value recalculation for all
+					// The highest bit seen is shared by every context of one constant class, so it
+					// bounds later byte packing, inversion and value recalculation for all its
 					// instances.
-					if ( decValue > _bitHighest )
+					if ( decValue > _bitHighest.Value )
 					{
-						_bitHighest = decValue;
+						_bitHighest.Value = decValue;
 					}
 
 					// Decimal values are 1-based bit positions: value 3 sets _bitFlags[2]; value 0
@@ -84,7 +86,7 @@ namespace Drarafen.Utils.Defines
 			}
 		}
 
-		private static int _bitHighest = 0;
+		private StrongBox<int> _bitHighest;
 		private int _bitCount;
 		private int _segCount;
 		private bool[] _bitFlags;
@@ -171,7 +173,7 @@ namespace Drarafen.Utils.Defines
 								b |= (byte)( 1 << b2 );
 							}
 
-							if ( k >= EnumContext<T>._bitHighest )
+							if ( k >= this._bitHighest.Value )
 							{
 								break;
 							}
@@ -181,7 +183,7 @@ namespace Drarafen.Utils.Defines
 
 						bArray[i] = b;
 
-						if ( k >= EnumContext<T>._bitHighest )
+						if ( k >= this._bitHighest.Value )
 						{
 							break;
 						}
@@ -265,9 +267,9 @@ namespace Drarafen.Utils.Defines
 						{
 							this._bitFlags[j] = true;
 
-							if ( EnumContext<T>._bitHighest < j )
+							if ( this._bitHighest.Value < j + 1 )
 							{
-								EnumContext<T>._bitHighest = j;
+								this._bitHighest.Value = j + 1;
 							}
 						}
 					}
@@ -311,7 +313,7 @@ namespace Drarafen.Utils.Defines
 		{
 			this.DecValue = 0;
 
-			for ( int j = 0; j < EnumContext<T>._bitHighest; j++ )
+			for ( int j = 0; j < this._bitHighest.Value; j++ )
 			{
 				bool isSetted = this._bitFlags[j];
 
@@ -323,11 +325,11 @@ namespace Drarafen.Utils.Defines
 		}
 
 		/// <summary>
-		/// bitValue is 1-based; 0 or a value beyond the bit count throws on a flag enum.
+		/// bitValue is 1-based; 0 gives false, a value beyond the bit count throws on a flag enum.
 		/// </summary>
 		public bool IsFlagSet( int bitValue )
 		{
-			if ( this._bitCount == 0 )
+			if ( this._bitCount == 0 || bitValue < 1 )
 			{
 				return false;
 			}
@@ -343,7 +345,7 @@ namespace Drarafen.Utils.Defines
 		/// </summary>
 		internal void InvertFlags()
 		{
-			for ( int j = 0; j < EnumContext<T>._bitHighest; j++ )
+			for ( int j = 0; j < this._bitHighest.Value; j++ )
 			{
 				this._bitFlags[j] = !this._bitFlags[j];
 			}
@@ -351,7 +353,7 @@ namespace Drarafen.Utils.Defines
 
 		public override string ToString()
 		{
-			return this.EnumName.ToString();
+			return this.EnumName ?? string.Empty;
 		}
 	}
 
@@ -539,7 +541,7 @@ namespace Drarafen.Utils.Defines
 		{
 			InitFlags();
 
-			this.Value = new EnumContext<TT>( s_flagEnumSize, 0, null );
+			this.Value = new EnumContext<TT>( s_flagEnumSize, 0, null, s_bitHighest );
 		}
 
 		/// <summary>
@@ -554,7 +556,7 @@ namespace Drarafen.Utils.Defines
 
 			InitFlags();
 
-			EnumContext<TT> enumContext = new EnumContext<TT>( s_flagEnumSize, decValue, null );
+			EnumContext<TT> enumContext = new EnumContext<TT>( s_flagEnumSize, decValue, null, s_bitHighest );
 			enumContext.EnumValue = enumValue;
 			enumContext.EnumName = ename;
 			enumContext.Description = description;
@@ -566,6 +568,13 @@ namespace Drarafen.Utils.Defines
 			if ( decValue > 0 )
 			{
 				decValue--;
+
+				// Without the flag size attribute the table grows to the highest registered value
+				if ( s_constantArray == null || s_constantArray.Length <= decValue )
+				{
+					Array.Resize( ref s_constantArray, decValue + 1 );
+				}
+
 				s_constantArray[decValue] = s_constantEnums.Count - 1;
 			}
 		}
@@ -714,9 +723,8 @@ namespace Drarafen.Utils.Defines
 				return bList.ToArray();
 			}
 
-			// Tag 1 rebuilds the 32-bit value from bytes 1..4. Other tags read segment data
-			// positionally at i + 2 + segCount, so indexes are expected in ascending, contiguous
-			// order as written by the getter.
+			// Tag 1 rebuilds the 32-bit value from bytes 1..4. Other tags read the data of the
+			// listed segments in the order of their indexes, as written by the getter.
 			set
 			{
 				byte[] bytes = value;
@@ -742,6 +750,7 @@ namespace Drarafen.Utils.Defines
 					int segCount = bytes[1];
 
 					byte seg = 0;
+					int data = 2 + segCount;
 
 					for ( int i = 0; i < segCount; i++ )
 					{
@@ -755,7 +764,7 @@ namespace Drarafen.Utils.Defines
 
 						if ( sList[i] )
 						{
-							segments[i] = bytes[i + 2 + segCount];
+							segments[i] = bytes[data++];
 						}
 					}
 
@@ -772,6 +781,7 @@ namespace Drarafen.Utils.Defines
 		private static int s_SegmentCount = 0;
 		private static List<object> s_constantEnums = new List<object>();
 		private static int[] s_constantArray = null;
+		private static StrongBox<int> s_bitHighest = new StrongBox<int>( 0 );
 
 		private static Type s_classType = typeof( TC );
 		private static Type s_enumType = typeof( TT );
@@ -822,17 +832,17 @@ namespace Drarafen.Utils.Defines
 						}
 						else
 						{
-							enumType = new EnumContext<TT>( s_flagEnumSize, 0, null );
+							enumType = new EnumContext<TT>( s_flagEnumSize, 0, null, s_bitHighest );
 						}
 
 						break;
 
 					case EnumBase<TC, TT>.EnumOperator.BitFlags:
-						enumType = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1 );
+						enumType = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1, s_bitHighest );
 						break;
 
 					case EnumBase<TC, TT>.EnumOperator.BitFlagsAdd:
-						enumType = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1 );
+						enumType = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1, s_bitHighest );
 						enumType.AddBitFlag( (bool[])searchValue2 );
 
 						enumType.CalcDecValue();
@@ -840,7 +850,7 @@ namespace Drarafen.Utils.Defines
 						break;
 
 					case EnumBase<TC, TT>.EnumOperator.BitFlagsSub:
-						enumType = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1 );
+						enumType = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1, s_bitHighest );
 						enumType.SubBitFlag( (bool[])searchValue2 );
 
 						enumType.CalcDecValue();
@@ -848,7 +858,7 @@ namespace Drarafen.Utils.Defines
 						break;
 
 					case EnumBase<TC, TT>.EnumOperator.Bytes:
-						enumType = new EnumContext<TT>( s_flagEnumSize, 0, null );
+						enumType = new EnumContext<TT>( s_flagEnumSize, 0, null, s_bitHighest );
 
 						if ( typeof( byte[] ).IsAssignableFrom( searchValue1.GetType() ) )
 						{
@@ -1091,7 +1101,7 @@ namespace Drarafen.Utils.Defines
 
 		public override string ToString()
 		{
-			return this.EnumName.ToString();
+			return this.EnumName ?? string.Empty;
 		}
 
 		/// <summary>
@@ -1126,11 +1136,12 @@ namespace Drarafen.Utils.Defines
 		}
 
 		/// <summary>
-		/// Mutates this instance's context in place; if it came from a DecValue lookup, that
-		/// context is the shared one of a registered constant.
+		/// Inverts a copy of this instance's flags, so a context shared with a registered constant
+		/// stays as it is.
 		/// </summary>
 		public void Invert()
 		{
+			this.Value = new EnumContext<TT>( s_flagEnumSize, 0, this.Value.BitFlags, s_bitHighest );
 			this.Value.InvertFlags();
 			this.Value.CalcDecValue();
 		}

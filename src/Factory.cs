@@ -4,6 +4,7 @@
 */
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 namespace Drarafen.Utils.Defines
 {    
@@ -17,8 +18,8 @@ namespace Drarafen.Utils.Defines
         /// Static cache shared by every caller, keyed by the string built in GetInstancer. Entries
         /// are only ever added, so each key keeps one Instancer for the lifetime of the process.
         /// </summary>
-        private static Dictionary<string, Instancer> _dictDiaInstancers = 
-            new Dictionary<string, Instancer>();
+        private static ConcurrentDictionary<string, Instancer> _dictDiaInstancers = 
+            new ConcurrentDictionary<string, Instancer>();
         #endregion
 
         #region public methods
@@ -47,12 +48,12 @@ namespace Drarafen.Utils.Defines
             string strKey = string.Format("{0}{1}",
                 classType.GetHashCode(), listType ? 1 : 0);
 
-            // An Instancer is created only on the first request for a key. Later calls with the
-            // same type and flag reuse it.
+            // An Instancer is stored only on the first request for a key; of two threads asking at
+            // once, the first one added is kept. Later calls with the same type and flag reuse it.
             if(!_dictDiaInstancers.ContainsKey(strKey))
             {
                 diaInstancer = new Instancer(strKey, classType, listType);
-                _dictDiaInstancers.Add(strKey, diaInstancer);
+                _dictDiaInstancers.TryAdd(strKey, diaInstancer);
             }
 
             // Both branches read back from the dictionary, so every caller asking for a key gets

@@ -16,14 +16,14 @@ namespace Drarafen.Utils
 
 		/// <summary>
 		/// Builds a handler that calls the parameterless constructor of classType, public or not,
-		/// and returns the new object; null when the type has no such constructor.
+		/// and returns the new object; null when the type has no such constructor or is abstract.
 		/// </summary>
 		public static CreateHandler CreateNewHandler( Type classType )
 		{
 			ConstructorInfo ctor = classType.GetConstructor( BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
 															 null, Type.EmptyTypes, null );
 
-			if ( ctor == null )
+			if ( ctor == null || classType.IsAbstract )
 			{
 				return null;
 			}

@@ -42,6 +42,9 @@ namespace Drarafen.Utils.Tests
 			Assert.Equal( "use Background Color", EColor.eBackGround.Description );
 			Assert.Equal( "Rectangle", EShape.eOuterBorder.EnumName );
 			Assert.Equal( 3, EShape.eOuterBorder.DecValue );
+
+			// A class without the flag size attribute registers its constants as plain values
+			Assert.Equal( "two", ( (EnumBase<PlainNumber, string>)2 ).EnumValue );
 		}
 
 		[Fact]
@@ -99,6 +102,8 @@ namespace Drarafen.Utils.Tests
 			Assert.Equal( 4, both.DecValue );
 			Assert.True( both.Contains( EColor.eInnerBorder ) );
 			Assert.False( both.Contains( EColor.eForeGround ) );
+			Assert.False( both.Contains( EColor.eNone ) );
+			Assert.Equal( string.Empty, both.ToString() );
 
 			EColor less = both - EColor.eInnerBorder;
 			Assert.Equal( "BackGround", Names( less.ListFlagged ) );
@@ -121,6 +126,11 @@ namespace Drarafen.Utils.Tests
 		[Fact]
 		public void MarkAllAndInvertFlipTheConstantsFlags()
 		{
+			// A wider class with the same value type marks its own flags and leaves EColor's alone
+			EnumBase<WideColor, Color> wide = 0;
+			wide.MarkAll();
+			Assert.Equal( new[] { 12, 40 }, wide.ListFlaggedDecValues );
+
 			EColor all = 0;
 			all.MarkAll();
 			Assert.Equal( new[] { 1, 2, 3, 4, 5, 6 }, all.ListFlaggedDecValues );
@@ -128,6 +138,11 @@ namespace Drarafen.Utils.Tests
 			EColor some = EColor.eBackGround + EColor.eTextNormal;
 			some.Invert();
 			Assert.Equal( new[] { 2, 3, 4, 6 }, some.ListFlaggedDecValues );
+
+			EColor one = 1;
+			one.Invert();
+			Assert.Equal( new[] { 2, 3, 4, 5, 6 }, one.ListFlaggedDecValues );
+			Assert.Equal( new[] { 1 }, EColor.eBackGround.ListFlaggedDecValues );
 		}
 
 		[Fact]
@@ -161,6 +176,11 @@ namespace Drarafen.Utils.Tests
 
 			EColor read = (EColor)serializer.ReadObject( stream );
 			Assert.Equal( new[] { 1, 4, 6 }, read.ListFlaggedDecValues );
+
+			// Flags in the second and fifth byte only
+			byte[] wideRaw = WideColor.eTwelve + 40;
+			EnumBase<WideColor, Color> wideRead = wideRaw;
+			Assert.Equal( new[] { 12, 40 }, wideRead.ListFlaggedDecValues );
 		}
 
 		#endregion
@@ -185,8 +205,54 @@ namespace Drarafen.Utils.Tests
 			Assert.Same( listInst, Factory.GetInstancerByHash( listInst.HashKey ) );
 			Assert.Null( Factory.GetInstancerByHash( "unknown" ) );
 			Assert.Null( Factory.GetInstancer( typeof( string ) ).CreateNew() );
+			Assert.Null( Factory.GetInstancer( typeof( Stream ) ).CreateNew() );
 		}
 
 		#endregion
 	}
+
+
+	#region Test classes
+
+	/// <summary>
+	/// A value enum without the flag size attribute.
+	/// </summary>
+	public class PlainNumber : EnumBase<PlainNumber, string>
+	{
+		public enum E
+		{
+			None = 0,
+			One,
+			Two,
+		};
+
+		private PlainNumber( E decValue, string enumValue )
+			: base( (int)decValue, enumValue, typeof( E ), string.Empty ) { }
+
+		public static readonly PlainNumber eOne = new PlainNumber( E.One, "one" );
+		public static readonly PlainNumber eTwo = new PlainNumber( E.Two, "two" );
+	}
+
+	/// <summary>
+	/// A flag enum wider than EColor, with the same value type and flags beyond the first byte.
+	/// </summary>
+	[EFlags( EFlagSize.b64 )]
+	public class WideColor : EnumBase<WideColor, Color>
+	{
+		public enum E
+		{
+			None = 0,
+			Twelve = 12,
+			Forty = 40,
+		};
+
+		private WideColor( E decValue, Color enumValue )
+			: base( (int)decValue, enumValue, typeof( E ), string.Empty ) { }
+
+		public static readonly WideColor eNone = new WideColor( E.None, Color.Empty );
+		public static readonly WideColor eTwelve = new WideColor( E.Twelve, Color.Teal );
+		public static readonly WideColor eForty = new WideColor( E.Forty, Color.Olive );
+	}
+
+	#endregion
 }
