@@ -28,9 +28,6 @@ namespace Drarafen.Utils.Defines
 	{
 		public EnumContext(int flagSize, int decValue, bool[] bitFlags, StrongBox<int> bitHighest)
 		{
-			this._bitCount = 0;
-			this._segCount = 0;
-			this._bitFlags = null;
 			this._bitHighest = bitHighest;
 
 			this._bitCount = flagSize;
@@ -76,7 +73,7 @@ namespace Drarafen.Utils.Defines
 					{
 						for ( i = 0; i < j; i++ )
 						{
-							if ( bitFlags[i] == true )
+							if ( bitFlags[i] )
 							{
 								this._bitFlags[i] = true;
 							}
@@ -169,8 +166,7 @@ namespace Drarafen.Utils.Defines
 						{
 							if ( this._bitFlags[k] )
 							{
-								byte b2 = (byte)j;
-								b |= (byte)( 1 << b2 );
+								b |= (byte)( 1 << j );
 							}
 
 							if ( k >= this._bitHighest.Value )
@@ -218,11 +214,7 @@ namespace Drarafen.Utils.Defines
 						{
 							for ( k = 0; k < 8; k++ )
 							{
-								byte b2 = (byte)k;
-
-								bool isSetted = ( b & (byte)( 1 << b2 ) ) == 0 ? false : true;
-
-								this._bitFlags[l] = isSetted;
+								this._bitFlags[l] = ( b & ( 1 << k ) ) != 0;
 
 								l++;
 							}
@@ -261,9 +253,7 @@ namespace Drarafen.Utils.Defines
 
 					for ( j = 0; j < i; j++ )
 					{
-						bool isSetted = bitFlags[j];
-
-						if ( isSetted )
+						if ( bitFlags[j] )
 						{
 							this._bitFlags[j] = true;
 
@@ -294,9 +284,7 @@ namespace Drarafen.Utils.Defines
 
 					for ( j = 0; j < i; j++ )
 					{
-						bool isSetted = bitFlags[j];
-
-						if ( isSetted )
+						if ( bitFlags[j] )
 						{
 							this._bitFlags[j] = false;
 						}
@@ -315,9 +303,7 @@ namespace Drarafen.Utils.Defines
 
 			for ( int j = 0; j < this._bitHighest.Value; j++ )
 			{
-				bool isSetted = this._bitFlags[j];
-
-				if ( isSetted )
+				if ( this._bitFlags[j] )
 				{
 					this.DecValue += j + 1;
 				}
@@ -334,9 +320,7 @@ namespace Drarafen.Utils.Defines
 				return false;
 			}
 
-			bool isFlagSetted = this._bitFlags[bitValue - 1];
-
-			return isFlagSetted;
+			return this._bitFlags[bitValue - 1];
 		}
 
 		/// <summary>
@@ -510,8 +494,6 @@ namespace Drarafen.Utils.Defines
 						continue;
 					}
 
-					enumType = null;
-
 					enumType = InitEnumType( EnumBase<TC, TT>.EnumOperator.DecValue, ( i + 1 ) );
 
 					if ( enumType.DecValue > 0 )
@@ -591,7 +573,7 @@ namespace Drarafen.Utils.Defines
 
 				if ( attribs.Length > 0 )
 				{
-					s_flagEnumSize = (int)( (EFlagSize)(attribs[0].FlagSize) );
+					s_flagEnumSize = (int)attribs[0].FlagSize;
 
 					s_SegmentCount = s_flagEnumSize / 8;
 				}
@@ -975,37 +957,27 @@ namespace Drarafen.Utils.Defines
 
 		public static implicit operator EnumBase<TC, TT>( TT operatorValue )
 		{
-			EnumBase<TC, TT> cType = new EnumBase<TC, TT>( operatorValue );
-
-			return cType;
+			return new EnumBase<TC, TT>( operatorValue );
 		}
 
 		public static implicit operator EnumBase<TC, TT>( int operatorValue )
 		{
-			EnumBase<TC, TT> cType = new EnumBase<TC, TT>( operatorValue );
-
-			return cType;
+			return new EnumBase<TC, TT>( operatorValue );
 		}
 
 		public static implicit operator EnumBase<TC, TT>( string operatorValue )
 		{
-			EnumBase<TC, TT> cType = new EnumBase<TC, TT>( operatorValue );
-
-			return cType;
+			return new EnumBase<TC, TT>( operatorValue );
 		}
 
 		public static implicit operator EnumBase<TC, TT>( byte[] operatorValue )
 		{
-			EnumBase<TC, TT> cType = new EnumBase<TC, TT>( operatorValue );
-
-			return cType;
+			return new EnumBase<TC, TT>( operatorValue );
 		}
 
 		public static implicit operator EnumBase<TC, TT>( bool[] operatorValue )
 		{
-			EnumBase<TC, TT> cType = new EnumBase<TC, TT>( operatorValue );
-
-			return cType;
+			return new EnumBase<TC, TT>( operatorValue );
 		}
 
 		public static EnumBase<TC, TT> operator +( EnumBase<TC, TT> value1, EnumBase<TC, TT> value2 )
@@ -1244,30 +1216,22 @@ namespace Drarafen.Utils.Defines
 
 		public static implicit operator EShape( int operatorValue )
 		{
-            EShape cType = new EShape( operatorValue );
-
-			return cType;
+			return new EShape( operatorValue );
 		}
 
 		public static implicit operator EShape( string operatorValue )
 		{
-            EShape cType = new EShape( operatorValue );
-
-			return cType;
+			return new EShape( operatorValue );
 		}
 
 		public static implicit operator EShape( byte[] operatorValue )
 		{
-            EShape cType = new EShape( operatorValue );
-
-			return cType;
+			return new EShape( operatorValue );
 		}
 
 		public static implicit operator EShape( bool[] operatorValue )
 		{
-            EShape cType = new EShape( operatorValue );
-
-			return cType;
+			return new EShape( operatorValue );
 		}
 
 		#endregion

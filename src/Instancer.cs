@@ -63,10 +63,7 @@ namespace Drarafen.Utils.Defines
 		{
 			if ( buildListType )
 			{
-				Type listType = typeof( System.Collections.Generic.List < > );
-				Type fType = listType.MakeGenericType( cType );
-
-				_classType = fType;
+				_classType = typeof( List<> ).MakeGenericType( cType );
 			}
 			else
 			{
