@@ -485,7 +485,7 @@ namespace Drarafen.Utils.Defines
 
 				int bCount = bitFlags.Length;
 
-				EnumContext<TT> enumType;
+				EnumContext<TT> enumContext;
 
 				for ( int i = 0; i < bCount; i++ )
 				{
@@ -494,11 +494,11 @@ namespace Drarafen.Utils.Defines
 						continue;
 					}
 
-					enumType = InitEnumType( EnumBase<TC, TT>.EnumOperator.DecValue, ( i + 1 ) );
+					enumContext = InitEnumContext( EnumBase<TC, TT>.EnumOperator.DecValue, ( i + 1 ) );
 
-					if ( enumType.DecValue > 0 )
+					if ( enumContext.DecValue > 0 )
 					{
-						dVals.Add( enumType );
+						dVals.Add( enumContext );
 					}
 				}
 			}
@@ -587,17 +587,17 @@ namespace Drarafen.Utils.Defines
 
 		internal EnumBase( TT enumValue )
 		{
-			this.Value = InitEnumType( EnumBase<TC, TT>.EnumOperator.EnumValue, enumValue );
+			this.Value = InitEnumContext( EnumBase<TC, TT>.EnumOperator.EnumValue, enumValue );
 		}
 
 		internal EnumBase( int decValue )
 		{
-			this.Value = InitEnumType( EnumBase<TC, TT>.EnumOperator.DecValue, decValue );
+			this.Value = InitEnumContext( EnumBase<TC, TT>.EnumOperator.DecValue, decValue );
 		}
 
 		internal EnumBase( string enumName )
 		{
-			this.Value = InitEnumType( EnumBase<TC, TT>.EnumOperator.EnumName, enumName );
+			this.Value = InitEnumContext( EnumBase<TC, TT>.EnumOperator.EnumName, enumName );
 		}
 
 		internal EnumBase( byte[] serBytes )
@@ -607,7 +607,7 @@ namespace Drarafen.Utils.Defines
 
 		internal EnumBase( bool[] bitFlags )
 		{
-			this.Value = InitEnumType( EnumBase<TC, TT>.EnumOperator.BitFlags, bitFlags );
+			this.Value = InitEnumContext( EnumBase<TC, TT>.EnumOperator.BitFlags, bitFlags );
 		}
 
 		internal EnumBase( bool addFlags, object value1, object value2 )
@@ -629,7 +629,7 @@ namespace Drarafen.Utils.Defines
 					eOp = EnumBase<TC, TT>.EnumOperator.BitFlagsSub;
 				}
 
-				this.Value = InitEnumType( eOp, (bool[])value1, (bool[])value2 );
+				this.Value = InitEnumContext( eOp, (bool[])value1, (bool[])value2 );
 			}
 		}
 
@@ -722,7 +722,7 @@ namespace Drarafen.Utils.Defines
 					val <<= 8;
 					val += bytes[1];
 
-					this.Value = InitEnumType( EnumOperator.DecValue, val );
+					this.Value = InitEnumContext( EnumOperator.DecValue, val );
 				}
 				else
 				{
@@ -750,7 +750,7 @@ namespace Drarafen.Utils.Defines
 						}
 					}
 
-					this.Value = InitEnumType( EnumOperator.Bytes, segments.ToArray() );
+					this.Value = InitEnumContext( EnumOperator.Bytes, segments.ToArray() );
 				}
 			}
 		}
@@ -784,18 +784,18 @@ namespace Drarafen.Utils.Defines
 		/// Returns null when the search value is null. For name or value lookup it also returns
 		/// null when no registered constant matches.
 		/// </summary>
-		internal static EnumContext<TT> InitEnumType( EnumBase<TC, TT>.EnumOperator searchMode, object searchValue )
+		internal static EnumContext<TT> InitEnumContext( EnumBase<TC, TT>.EnumOperator searchMode, object searchValue )
 		{
-			return InitEnumType( searchMode, searchValue, null );
+			return InitEnumContext( searchMode, searchValue, null );
 		}
 
-		internal static EnumContext<TT> InitEnumType( EnumBase<TC, TT>.EnumOperator searchMode, object searchValue1, object searchValue2 )
+		internal static EnumContext<TT> InitEnumContext( EnumBase<TC, TT>.EnumOperator searchMode, object searchValue1, object searchValue2 )
 		{
 			bool found = false;
 
 			if ( searchValue1 != null )
 			{
-				EnumContext<TT> enumType = null;
+				EnumContext<TT> enumContext = null;
 
 				switch ( searchMode )
 				{
@@ -810,44 +810,44 @@ namespace Drarafen.Utils.Defines
 
 							int vPos = s_constantArray[val];
 
-							enumType = ( (EnumBase<TC, TT>)s_constantEnums[vPos] ).Value;
+							enumContext = ( (EnumBase<TC, TT>)s_constantEnums[vPos] ).Value;
 						}
 						else
 						{
-							enumType = new EnumContext<TT>( s_flagEnumSize, 0, null, s_bitHighest );
+							enumContext = new EnumContext<TT>( s_flagEnumSize, 0, null, s_bitHighest );
 						}
 
 						break;
 
 					case EnumBase<TC, TT>.EnumOperator.BitFlags:
-						enumType = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1, s_bitHighest );
+						enumContext = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1, s_bitHighest );
 						break;
 
 					case EnumBase<TC, TT>.EnumOperator.BitFlagsAdd:
-						enumType = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1, s_bitHighest );
-						enumType.AddBitFlag( (bool[])searchValue2 );
+						enumContext = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1, s_bitHighest );
+						enumContext.AddBitFlag( (bool[])searchValue2 );
 
-						enumType.CalcDecValue();
+						enumContext.CalcDecValue();
 
 						break;
 
 					case EnumBase<TC, TT>.EnumOperator.BitFlagsSub:
-						enumType = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1, s_bitHighest );
-						enumType.SubBitFlag( (bool[])searchValue2 );
+						enumContext = new EnumContext<TT>( s_flagEnumSize, 0, (bool[])searchValue1, s_bitHighest );
+						enumContext.SubBitFlag( (bool[])searchValue2 );
 
-						enumType.CalcDecValue();
+						enumContext.CalcDecValue();
 
 						break;
 
 					case EnumBase<TC, TT>.EnumOperator.Bytes:
-						enumType = new EnumContext<TT>( s_flagEnumSize, 0, null, s_bitHighest );
+						enumContext = new EnumContext<TT>( s_flagEnumSize, 0, null, s_bitHighest );
 
 						if ( typeof( byte[] ).IsAssignableFrom( searchValue1.GetType() ) )
 						{
-							enumType.ByteValue = (byte[])searchValue1;
+							enumContext.ByteValue = (byte[])searchValue1;
 						}
 
-						enumType.CalcDecValue();
+						enumContext.CalcDecValue();
 
 						break;
 
@@ -856,16 +856,16 @@ namespace Drarafen.Utils.Defines
 						// Linear scan over constants in registration order; the first match wins.
 						foreach ( EnumBase<TC, TT> constVal in s_constantEnums )
 						{
-							enumType = constVal.Value;
+							enumContext = constVal.Value;
 
 							if ( searchMode == EnumBase<TC, TT>.EnumOperator.EnumValue )
 							{
-								found = Object.Equals( enumType.EnumValue, (TT)searchValue1 );
+								found = Object.Equals( enumContext.EnumValue, (TT)searchValue1 );
 							}
 
 							if ( searchMode == EnumBase<TC, TT>.EnumOperator.EnumName )
 							{
-								found = Object.Equals( enumType.EnumName, (string)searchValue1 );
+								found = Object.Equals( enumContext.EnumName, (string)searchValue1 );
 							}
 
 							if ( found )
@@ -874,14 +874,14 @@ namespace Drarafen.Utils.Defines
 							}
 							else
 							{
-								enumType = null;
+								enumContext = null;
 							}
 						}
 
 						break;
 				}
 
-				return enumType;
+				return enumContext;
 			}
 
 			return null;
@@ -892,7 +892,7 @@ namespace Drarafen.Utils.Defines
 		/// </summary>
 		bool IEnumBase.InitValue( int decValue )
 		{
-			this.Value = InitEnumType( EnumOperator.DecValue, decValue );
+			this.Value = InitEnumContext( EnumOperator.DecValue, decValue );
 
 			return ( this.Value.DecValue > 0 );
 		}
@@ -1101,7 +1101,7 @@ namespace Drarafen.Utils.Defines
 		/// </summary>
 		public void MarkAll()
 		{
-			this.Value = InitEnumType( EnumOperator.DecValue, 0 );
+			this.Value = InitEnumContext( EnumOperator.DecValue, 0 );
 
 			this.Value.InvertFlags();
 			this.Value.CalcDecValue();
