@@ -1208,9 +1208,9 @@ namespace Drarafen.Utils.Defines
 		#region Interface
 
         public static readonly EShape eNone = new EShape( EShape.E.None );
-        public static readonly EShape eBackGround = new EShape( EShape.E.Circle );
-        public static readonly EShape eForeGround = new EShape( EShape.E.Ellipse );
-		public static readonly EShape eOuterBorder = new EShape( EShape.E.Rectangle );
+        public static readonly EShape eCircle = new EShape( EShape.E.Circle );
+        public static readonly EShape eEllipse = new EShape( EShape.E.Ellipse );
+		public static readonly EShape eRectangle = new EShape( EShape.E.Rectangle );
 
         #region cast fallbacks
 

@@ -40,8 +40,8 @@ namespace Drarafen.Utils.Tests
 			Assert.Equal( "BackGround", EColor.eBackGround.ToString() );
 			Assert.Equal( Color.AliceBlue, EColor.eBackGround.EnumValue );
 			Assert.Equal( "use Background Color", EColor.eBackGround.Description );
-			Assert.Equal( "Rectangle", EShape.eOuterBorder.EnumName );
-			Assert.Equal( 3, EShape.eOuterBorder.DecValue );
+			Assert.Equal( "Rectangle", EShape.eRectangle.EnumName );
+			Assert.Equal( 3, EShape.eRectangle.DecValue );
 
 			// A class without the flag size attribute registers its constants as plain values
 			Assert.Equal( "two", ( (EnumBase<PlainNumber, string>)2 ).EnumValue );
