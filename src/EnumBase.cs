@@ -9,7 +9,7 @@ namespace Drarafen.Utils.Defines
 {
     #region public delegates
     /// <summary>
-    /// Static class constructor for reflection.
+    /// Creates a new instance through the parameterless constructor.
     /// </summary>
     public delegate object CreateHandler();
 
@@ -30,7 +30,7 @@ namespace Drarafen.Utils.Defines
 
     #region interface IEnumBase
     /// <summary>
-    /// Defines something about class IValue interface
+    /// Lets a constant class be initialised from its decimal value.
     /// </summary>
     public interface IEnumBase
     {
