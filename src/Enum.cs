@@ -516,7 +516,7 @@ namespace Drarafen.Utils.Defines
 		/// </summary>
 		static EnumBase()
 		{
-			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor( typeof( TC ).TypeHandle );
+			RuntimeHelpers.RunClassConstructor( typeof( TC ).TypeHandle );
 		}
 
 		internal EnumBase()
